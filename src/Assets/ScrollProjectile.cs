@@ -8,7 +8,7 @@ public class ScrollProjectile : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        m_DestroyObject = FindFirstObjectByType(typeof(DestroyObject)) as DestroyObject;
+        m_DestroyObject = GetComponent<DestroyObject>();
     }
 
     // Update is called once per frame
