@@ -150,14 +150,7 @@ namespace UnityEngine
         {
             foreach (Object obj in pendingDestroy)
             {
-                if (obj is Component component)
-                {
-                    component.gameObject.components.Remove(component);
-                }
-                else
-                {
-                    objects.Remove(obj as GameObject);
-                }
+                objects.Remove(obj as GameObject);
             }
             pendingDestroy.Clear();
             if (pendingScene != null)

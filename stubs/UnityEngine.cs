@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         public virtual string name { get; set; }
 
-        // takes effect at the end of the frame
+        // takes effect at the end of the frame; the scripts destroy only game objects
         public static void Destroy(Object obj)
         {
             PlayerLoop.pendingDestroy.Add(obj);
@@ -21,7 +21,6 @@ namespace UnityEngine
         {
             GameObject clone = new GameObject(original.name + "(Clone)") { tag = original.tag };
             clone.transform.position = position;
-            clone.SetActive(original.activeSelf);
             foreach (Component component in original.components)
             {
                 Component copy = (Component)component.MemberwiseClone();
