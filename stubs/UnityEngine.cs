@@ -123,6 +123,11 @@ namespace UnityEngine
             }
         }
 
+        public void StopAllCoroutines()
+        {
+            coroutines.Clear();
+        }
+
         public static void print(object message)
         {
             Debug.Log(message);

@@ -177,6 +177,10 @@ public class GameTests
         Assert.Equal(1, gameOver.numBulletsFired);
         Assert.Equal(fireTime, gameOver.timeOfFirstFireKeypress);
 
+        // a second pickup lasts its full duration, past the first one's end
+        Place(Object.FindFirstObjectByType<SpawnBullet>().bullet, 1.5f, -6);
+        Play(car.powerDuration * 50 - 4);
+        Assert.Same(car.newSprite, car.spriteRenderer.sprite);
         Play(car.powerDuration * 50);
         Assert.Same(car.originalSprite, car.spriteRenderer.sprite);
         Play(1, "e");

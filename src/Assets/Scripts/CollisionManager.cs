@@ -98,6 +98,7 @@ public class CollisionManager : MonoBehaviour
             isPickupActive = true;
             gameOver.numPowerupsCollected++;
 
+            StopAllCoroutines();
             StartCoroutine(bulletPickupActive());
         }
     }
